@@ -1,0 +1,18 @@
+/// <summary>
+/// Lazily creates one instance per T on first access, with no locking.
+/// </summary>
+public class Singleton<T> where T : class, new()
+{
+    private static T _instance;
+    public static T instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new T();
+            }
+            return _instance;
+        }
+    }
+}
