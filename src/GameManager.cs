@@ -127,9 +127,7 @@ public class GameManager : MonoBehaviour {
    
     private void Update()
     {
-        // TimeSpan.Minutes is the minutes component (0–59), not the total, so after an hour of
-        // idle time it wraps and the check can fail until the next full 10 minutes.
-        if((DateTime.Now - StartTime).Minutes >= 10 && !isHintShowing)
+        if((DateTime.Now - StartTime).TotalMinutes >= 10 && !isHintShowing)
         {
             // Set first so that only one reminder fires until Hint.Close clears it.
             isHintShowing = true;

@@ -12,5 +12,5 @@ public class Levels : ScriptableObject {
 [System.Serializable]
 public class LevelShapes
 {
-    public Shape[] shapes;
+    public LevelInfo[] shapes;
 }

@@ -362,16 +362,18 @@ using UnityEngine.UI;
         }
 
         /// <summary>
-        /// coinCount is ignored; every call plays the default 10-coin animation.
+        /// coinCount is added to the saved total; every call plays the default 10-coin animation,
+        /// started first so that it counts up from the old total.
         /// </summary>
         private void AddCoin(int coinCount)
         {
             StartCoroutine(PlayCoinGetAni());
+            PlayerPrefs.SetInt("Coin", GetCoin() + coinCount);
         }
 
         private int GetCoin()
         {
-            return 0;
+            return PlayerPrefs.GetInt("Coin");
         }
 
 

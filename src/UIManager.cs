@@ -24,7 +24,6 @@ public class UIManager : MonoBehaviour
         SoundManager.instance.PlaySoundBG();
         TJSDKBase.Instance.Setup();
         Debug.Log(TJ.DevKit.TJDK.GO);
-        UnlockAll();
     }
 
     public void UnlockAll()

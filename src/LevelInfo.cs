@@ -4,7 +4,7 @@ using System;
 /// Raw level entry as strings; values are converted with EX.ToInt/ToVec2 when used.
 /// </summary>
 [Serializable]
-public class Shape
+public class LevelInfo
 {
     public string type;
     public string shape;
@@ -12,5 +12,5 @@ public class Shape
     public string size;
     public string dir;
     public string pos;
-    public string ShowTime;
+    public string showTime;
 }
