@@ -42,7 +42,7 @@ public static class Program
                 Button button = go ? go.GetComponent<Button>() : null;
                 if (button && go.activeInHierarchy && button.enabled)
                     button.onClick.Invoke();
-                else
+                else if (go)
                     Console.WriteLine(words[1] + ": no active, enabled button there");
                 break;
             case "drag3":
@@ -108,7 +108,10 @@ public static class Program
     static void Drag(GameObject from, GameObject to)
     {
         if (!from || !to || !from.activeInHierarchy)
+        {
+            Console.WriteLine("nothing active to drag");
             return;
+        }
         var data = new PointerEventData { position = from.transform.position };
         from.GetComponent<IBeginDragHandler>()?.OnBeginDrag(data);
         data.position = to.transform.position;
