@@ -139,7 +139,7 @@ public class Game : UISingleton<Game>
 
     /// <summary>
     /// Does nothing unless motion is paused. The last matching shape and hole by shape and colour
-    /// wins; with no match both stay null and ShowHint reads ori's position.
+    /// wins; with no match no hint is shown.
     /// </summary>
     public void GetHintPos()
     {
@@ -159,7 +159,8 @@ public class Game : UISingleton<Game>
                 }
             }
         }
-        ShowHint(shapeEntity, holeEntity);
+        if (shapeEntity != null)
+            ShowHint(shapeEntity, holeEntity);
         
     }
     public void ShowHint(GameObject ori,GameObject end)

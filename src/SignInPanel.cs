@@ -97,8 +97,8 @@ using UnityEngine.UI;
 
 
         /// <summary>
-        /// The later vivo/else branch always overwrites the channel check above it, so showAD ends
-        /// as TJCfg.adOpen on vivo and TJAds.RewardReady() on every other channel.
+        /// showAD is true on the 4399 channels, TJCfg.adOpen on vivo and TJAds.RewardReady() on
+        /// every other channel.
         /// </summary>
         public void SignIn()
         {
@@ -112,12 +112,11 @@ using UnityEngine.UI;
                 }
             }
 
-            // TJApp.channel is read here even if the null-or-empty check above failed.
-            if (TJApp.channel.Equals("vivo"))
+            if (TJApp.channel == "vivo")
             {
                 showAD = TJCfg.adOpen;
             }
-            else
+            else if (!showAD)
             {
                 showAD = TJAds.RewardReady();
             }
@@ -242,9 +241,9 @@ using UnityEngine.UI;
                 return DayState.canNotSign;
             }
 
-            // With a sign-in today, SignDay was already incremented, so slots below SignDay % 7
-            // include today's.
-            if (index < SignDay % 7)
+            // With a sign-in today, SignDay was already incremented, so slots up to
+            // (SignDay - 1) % 7 include today's: the whole row after the seventh.
+            if (index <= (SignDay - 1) % 7)
             {
                 return DayState.signed;
             }
@@ -261,7 +260,7 @@ using UnityEngine.UI;
             int day = SignDay % 7;
             if (CheckTodaySignInState())
             {
-                return day;
+                return day == 0 ? 7 : day;
             }
 
             return day + 1;

@@ -102,14 +102,15 @@ using UnityEngine;
         }
 
         /// <summary>
-        /// Walks backwards so removal leaves the earlier indices unchanged; stopped sources stay
-        /// attached to the object.
+        /// Walks backwards so removal leaves the earlier indices unchanged; stopped sources are
+        /// destroyed as in Update.
         /// </summary>
         public void StopAllEffect()
         {
             for (int i = audios.Count - 1; i >= 0; i--)
             {
                 audios[i].Stop();
+                Destroy(audios[i]);
                 audios.Remove(audios[i]);
             }
         }
@@ -120,17 +121,23 @@ using UnityEngine;
         }
 
         /// <summary>
-        /// Mute and CancelMute set bgAudio directly, so they need PlaySoundBG to have run first.
+        /// Mute and CancelMute save the volume, and set it on the background source if there is one.
         /// </summary>
         public void Mute()
         {
             GameManager.instance.Volume = 0;
-            bgAudio.volume = 0;
+            if (bgAudio != null)
+            {
+                bgAudio.volume = 0;
+            }
         }
 
         public void CancelMute()
         {
             GameManager.instance.Volume = 1;
-            bgAudio.volume = 1;
+            if (bgAudio != null)
+            {
+                bgAudio.volume = 1;
+            }
         }
     }

@@ -150,5 +150,12 @@ public class PanelTests : Play
         Restart();
         Do("click Title/SignIn");
         Assert.True(Active("SignInPanel/CG/BG/2/Get") && Active("SignInPanel/CG/BG/Open"));
+        // The seventh sign-in fills the row, on a channel the SDK has not named too.
+        PlayerPrefs.SetInt("SignDay", 6);
+        TJApp.channel = null;
+        Do("click SignInPanel/CG/BG/Close", "wait 0.5", "click Title/SignIn", "click SignInPanel/CG/BG/Open");
+        Do("click SignInPanel/CG/BG/Close", "wait 0.5", "click Title/SignIn");
+        Assert.True(Active("SignInPanel/CG/BG/1/HasGet") && Active("SignInPanel/CG/BG/7/HasGet"));
+        Assert.DoesNotContain("Exception", output.ToString());
     }
 }

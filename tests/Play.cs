@@ -19,6 +19,7 @@ public abstract class Play : IDisposable
         PlayerPrefs.path = Path.GetTempFileName();
         File.Delete(PlayerPrefs.path);
         TJIap.answerPaid = false;
+        TJApp.channel = "local";
         Console.SetOut(output);
         Restart();
     }
