@@ -241,9 +241,9 @@ using UnityEngine.UI;
                 return DayState.canNotSign;
             }
 
-            // With a sign-in today, SignDay was already incremented, so slots up to
-            // (SignDay - 1) % 7 include today's: the whole row after the seventh.
-            if (index <= (SignDay - 1) % 7)
+            // With a sign-in today, slots below GetToDay() include today's: the whole row after
+            // the seventh.
+            if (index < GetToDay())
             {
                 return DayState.signed;
             }
