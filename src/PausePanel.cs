@@ -60,8 +60,8 @@ public class PausePanel : MonoBehaviour
     {
         if (GameManager.instance.CurrentLevel == 1)
             return;
-        if (GameManager.instance.CurrentLevel > 16)
-            GameManager.instance.CurrentLevel = 16;
+        if (GameManager.instance.CurrentLevel > GameManager.MAX_LEVEL)
+            GameManager.instance.CurrentLevel = GameManager.MAX_LEVEL;
         GameManager.instance.CurrentLevel--;
         InitStar();
         levelNum.text = "第" + GameManager.instance.CurrentLevel + "关";
