@@ -61,10 +61,9 @@ public class Pay : MonoBehaviour
             }
             else
             {
-                Color color = Color.red;
                 // Six yoyo loops blink the answer red three times before it clears. Every third
                 // wrong answer draws a new question.
-                answer.DOColor(color, 0.15f).SetLoops(6, LoopType.Yoyo).OnComplete(() =>
+                answer.DOColor(Color.red, 0.15f).SetLoops(6, LoopType.Yoyo).OnComplete(() =>
                  {
                      answer.text = "";
                      failTimes++;
