@@ -84,13 +84,13 @@ public class Game : UISingleton<Game>
     /// </summary>
     public void SetLevel()
     {
-        bool temp = true;
+        bool waveEmpty = true;
         for (int i = 0; i < ReadLevel().Length; i++)
         {
 
             if (EX.ToInt( ReadLevel()[i].showTime) == ShowTime)
             {
-                temp = false;
+                waveEmpty = false;
                 GameObject item = Instantiate(shapePrefab);
                 if(EX.ToInt(ReadLevel()[i].type) == 1)
                 {
@@ -109,9 +109,9 @@ public class Game : UISingleton<Game>
            
             }
         }
-        // temp stays true only when no entry matched this ShowTime, so a wave with entries is
+        // waveEmpty stays true only when no entry matched this ShowTime, so a wave with entries is
         // never mistaken for a win.
-        if(temp && holeRoot.transform.childCount == 0 && shapeRoot.transform.childCount == 0)
+        if(waveEmpty && holeRoot.transform.childCount == 0 && shapeRoot.transform.childCount == 0)
         {
            
             Debug.Log("赢了");
